@@ -8,7 +8,6 @@
  * pause mode.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -8,7 +8,6 @@
  * unsubscribes and cancels pending invokes.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 

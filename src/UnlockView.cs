@@ -7,7 +7,6 @@
  * listeners and analytics.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DragonBones;
 using DG.Tweening;
