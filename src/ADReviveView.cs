@@ -135,7 +135,7 @@ public class ADReviveView : View<ADReviveView>
 
     void ShowVideoAD()
     {
-        AppUtils.Instance.ShowVideoAD("REVIVE_VIDEO_PLACEMENT_ID", (state) =>
+        AppUtils.Instance.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, (state) =>
         {
             if (state)
             {
@@ -160,7 +160,7 @@ public class ADReviveView : View<ADReviveView>
 
     void PollingVideo()
     {
-        if(AppUtils.Instance.IsVideoLoaded("REVIVE_VIDEO_PLACEMENT_ID"))
+        if(AppUtils.Instance.IsVideoLoaded(AppUtils.REVIVE_VIDEO_ID))
         {
             CancelInvoke();
             ShowVideoAD();
@@ -169,7 +169,7 @@ public class ADReviveView : View<ADReviveView>
 
     void ShowExtraCoinsVideoAD()
     {
-        AppUtils.Instance.ShowVideoAD ("REVIVE_VIDEO_PLACEMENT_ID", (state) =>
+        AppUtils.Instance.ShowVideoAD (AppUtils.REVIVE_VIDEO_ID, (state) =>
         {
             if (state)
             {
@@ -200,7 +200,7 @@ public class ADReviveView : View<ADReviveView>
 
     void PollingExtraCoinsVideo()
     {
-        if (AppUtils.Instance.IsVideoLoaded("REVIVE_VIDEO_PLACEMENT_ID"))
+        if (AppUtils.Instance.IsVideoLoaded(AppUtils.REVIVE_VIDEO_ID))
         {
             CancelInvoke();
             ShowExtraCoinsVideoAD();
@@ -213,7 +213,7 @@ public class ADReviveView : View<ADReviveView>
         AppUtils.Instance.showLuck = true;
         mTRYADMode = true;
         mShowTRYADTime = Time.time;
-        AppUtils.Instance.LoadInerstitialAD("INTERSTITIAL_PLACEMENT_ID", () =>
+        AppUtils.Instance.LoadInerstitialAD(AppUtils.LUCK_INTERSTITIL_ID, () =>
         {
             MainCanvas.Main.ReturnLastView();
         });

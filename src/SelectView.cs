@@ -178,7 +178,7 @@ public class SelectView : View<SelectView>
     {
         SoundUtils.PlayClick();
 
-        AppUtils.Instance.ShowVideoAD("YOUR_VIDEO_AD_PLACEMENT_ID", (state) => {
+        AppUtils.Instance.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, (state) => {
             if (state)
             {
                 OnReward();

@@ -81,7 +81,7 @@ public class SettlementView : View<SettlementView>
 		GameData.LastGameScore = GameData.GameScore;
 		GameData.UpdateBestScore(GameData.GameScore);
 		AppUtils.Instance.showBanner = true;
-		AppUtils.Instance.LoadBanner ("BANNER_PLACEMENT_ID");
+		AppUtils.Instance.LoadBanner (AppUtils.SETTLEMENT_PAGE_BANNER_ID);
 		// Removed again in OnDestroy.
 		DelegateCenter.onExtraCoins += OnExtraCoins;
 
@@ -152,7 +152,7 @@ public class SettlementView : View<SettlementView>
 		// Shows only on odd gameCount, the same parity on which OnClickStart preloads an
 		// interstitial.
 		if ((AppUtils.Instance.gameCount % 2) == 1) {
-			AppUtils.Instance.ShowInterstitialAD ("INTERSTITIAL_PLACEMENT_ID");
+			AppUtils.Instance.ShowInterstitialAD (AppUtils.GAME_OVER_INTERSTITIAL_ID);
 		}
 	}
 
@@ -179,14 +179,14 @@ public class SettlementView : View<SettlementView>
 		Analysis.LogSettingFromGameOverEvent();
 		MainCanvas.Main.OpenPopupView (SettingView.Info);
 		AppUtils.Instance.showBanner = false;
-		AppUtils.Instance.HideBanner ("BANNER_PLACEMENT_ID");
+		AppUtils.Instance.HideBanner (AppUtils.SETTLEMENT_PAGE_BANNER_ID);
 	}
 
 	public void OnClickStart() {
 		SoundUtils.PlayStart();
 		Analysis.LogGameAgainEvent();
 		AppUtils.Instance.showBanner = false;
-		AppUtils.Instance.HideBanner ("BANNER_PLACEMENT_ID");
+		AppUtils.Instance.HideBanner (AppUtils.SETTLEMENT_PAGE_BANNER_ID);
 		// ReStart is set just before ReturnRoot, once the fly-out has finished.
 		transform.DOLocalMoveY(900.0f, 0.2f).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() => {
 			GameData.ReStart = true;
@@ -197,7 +197,7 @@ public class SettlementView : View<SettlementView>
 		AppUtils.Instance.gameCount++;
 		if ((AppUtils.Instance.gameCount % 2) == 1) {
 			Debug.Log("MediationSDK gameCount:" + AppUtils.Instance.gameCount);
-			AppUtils.Instance.LoadInerstitialAD("INTERSTITIAL_PLACEMENT_ID", null);		
+			AppUtils.Instance.LoadInerstitialAD(AppUtils.GAME_OVER_INTERSTITIAL_ID, null);		
 		}
 	}
 
@@ -205,7 +205,7 @@ public class SettlementView : View<SettlementView>
 		SoundUtils.PlayClick();
 		Analysis.LogHomeClickFromGameOverEvent();
 		AppUtils.Instance.showBanner = false;
-		AppUtils.Instance.HideBanner ("BANNER_PLACEMENT_ID");
+		AppUtils.Instance.HideBanner (AppUtils.SETTLEMENT_PAGE_BANNER_ID);
 		MainCanvas.Main.ReturnRoot();
 	}
 
@@ -219,6 +219,6 @@ public class SettlementView : View<SettlementView>
 		Analysis.LogUnlockClickFromGameOverEvent();
 		MainCanvas.Main.OpenPopupView(UnlockView.Info);
 		AppUtils.Instance.showBanner = false;
-		AppUtils.Instance.HideBanner ("BANNER_PLACEMENT_ID");
+		AppUtils.Instance.HideBanner (AppUtils.SETTLEMENT_PAGE_BANNER_ID);
 	}
 }
