@@ -14,15 +14,23 @@ public static class Scene
 {
     static readonly string[] Characters = { "mice", "bee", "frog", "dragonfly", "caterpillar", "earthworm", "hedgehog", "snail", "spider" };
     static readonly Assembly Game = typeof(MainCanvas).Assembly;
+    static (FieldInfo, object)[] initialStatics;
 
     /// <summary>A fresh start, as a new run of the game: empty engine, game statics at their initial values.</summary>
     public static void Build()
     {
         Host.Reset();
         UnityEngine.Random.InitState(0);
-        foreach (Type type in Game.GetTypes().Where(t => !t.ContainsGenericParameters))
-            type.TypeInitializer?.Invoke(null, null);
-        foreach (Type view in Views()) view.BaseType.TypeInitializer?.Invoke(null, null);
+        if (initialStatics == null)
+        {
+            var types = Game.GetTypes().Where(t => !t.ContainsGenericParameters).Concat(Views().Select(v => v.BaseType));
+            initialStatics = types.SelectMany(t =>
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+            }).Select(f => (f, f.GetValue(null))).ToArray();
+        }
+        foreach (var (field, value) in initialStatics) field.SetValue(null, value);
         RegisterPrefabs();
 
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };

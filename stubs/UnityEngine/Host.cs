@@ -72,6 +72,8 @@ namespace UnityEngine
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.quitRequested = false;
             AndroidJavaObject.StandIn = null;
+            Facebook.Unity.FB.IsInitialized = false;
+            Handheld.vibrations = 0;
         }
 
         public static void Press(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); Input.held = true; }

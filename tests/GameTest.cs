@@ -1,0 +1,55 @@
+// Each test starts the game as the example does (Scene.Build, first frame) and drives it through
+// the game's own code; no message method may have thrown by the end.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    /// <summary>Starts the game; `saved` sets what an earlier run left in PlayerPrefs.</summary>
+    protected void Start(Action saved = null)
+    {
+        Scene.Build();
+        saved?.Invoke();
+        Host.Frame();
+    }
+
+    /// <summary>A later run: the guides are done.</summary>
+    protected void StartPlayed(Action saved = null) => Start(() =>
+    {
+        GameData.FirstLotteryState = false;
+        GameData.GuideState = false;
+        saved?.Invoke();
+    });
+
+    protected static void Wait(float seconds) => Host.Run(seconds);
+    protected static void Call(string type, string method, params string[] args) { Program.Call(type, method, args); Host.Frame(); }
+    protected static string View => MainCanvas.Main.CurrentView?.GetType().Name;
+    protected static T Live<T>() where T : Component => Host.FindLive<T>();
+    protected static GameObject Named(string part) => Host.FindByName(part);
+    protected static bool Touch(string a, string b) { bool hit = Host.Touch(Named(a), Named(b)); Host.Frame(); return hit; }
+    protected static bool Enter(string a, string b) { bool hit = Host.Enter(Named(a), Named(b)); Host.Frame(); return hit; }
+    protected static void Tap(float x, float y) { Host.Press(x, y); Host.Frame(); Host.Release(); Host.Frame(); }
+    protected static void Key(KeyCode key) { Host.Key(key); Host.Frame(); }
+    protected static bool Logged(string text) => Host.Log.Any(l => l.Contains(text));
+
+    /// <summary>Home, start button, into a round.</summary>
+    protected static void StartRound() { Call("MainMenuView", "OnClickStart"); Wait(0.1f); }
+
+    /// <summary>A foot comes down on the character: the stomp that ends a round.</summary>
+    protected static void Stomp(string character = "mice")
+    {
+        Wait(1.2f);
+        Enter("foot_BottomTri", "FootLine");
+        Touch(character, "foot_Bottom");
+        Wait(0.2f);
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Host.Exceptions);
+    }
+}
