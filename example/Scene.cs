@@ -255,7 +255,10 @@ public static class Scene
         foreach (string g in new[] { "One", "Two", "Three", "Four", "Five" })
             Child(guide.mGuideView, At(guide.gameObject, "mGuide" + g));
         foreach (var step in new[] { guide.mGuideTwo, guide.mGuideThree, guide.mGuideFour, guide.mGuideFive })
+        {
+            step.AddComponent<Image>();
             step.AddComponent<Button>().interactable = false;
+        }
         Add(guide.mGuideFour, "Text", typeof(Text));
         Hide(guide.mGuideView, guide.mGuideTwo, guide.mGuideThree, guide.mGuideFour, guide.mGuideFive);
         Drop(guide.mPauseBtn.transform, guide.mSkillBtn.transform);
