@@ -16,8 +16,11 @@ public static class Scene
     static readonly Assembly Game = typeof(MainCanvas).Assembly;
     static (FieldInfo, object)[] initialStatics;
 
-    /// <summary>A fresh start, as a new run of the game: empty engine, game statics at their initial values.</summary>
-    public static void Build()
+    /// <summary>
+    /// A fresh start, as a new run of the game: empty engine, game statics at their initial values.
+    /// `device` runs before the scene is built: the saved data and the platform it starts on.
+    /// </summary>
+    public static void Build(Action device = null)
     {
         Host.Reset();
         UnityEngine.Random.InitState(0);
@@ -31,6 +34,7 @@ public static class Scene
             }).Select(f => (f, f.GetValue(null))).ToArray();
         }
         foreach (var (field, value) in initialStatics) field.SetValue(null, value);
+        device?.Invoke();
         RegisterPrefabs();
 
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };

@@ -12,8 +12,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts the game; `saved` sets what an earlier run left in PlayerPrefs.</summary>
     protected void Start(Action saved = null)
     {
-        Scene.Build();
-        saved?.Invoke();
+        Scene.Build(saved);
         Host.Frame();
     }
 
