@@ -33,7 +33,8 @@ public static class Scene
                 return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
             }).Select(f => (f, f.GetValue(null))).ToArray();
         }
-        foreach (var (field, value) in initialStatics) field.SetValue(null, value);
+        foreach (var (field, value) in initialStatics)
+            field.SetValue(null, value is System.Collections.IDictionary ? Activator.CreateInstance(value.GetType()) : value);
         device?.Invoke();
         RegisterPrefabs();
 
@@ -127,7 +128,12 @@ public static class Scene
             Add(white, "Text", typeof(Text)).GetComponent<Text>().text = "30";
             return white;
         });
-        Register("Prefabs/pifu2", () => Make("pifu2", typeof(UnityArmatureComponent), typeof(BoxCollider2D), typeof(WallsCollision)));
+        Register("Prefabs/pifu2", () =>
+        {
+            var foot = Make("pifu2", typeof(UnityArmatureComponent), typeof(BoxCollider2D), typeof(WallsCollision));
+            Add(foot, "foot_2Bottom", typeof(BoxCollider2D)).tag = "foot_2Bottom";
+            return foot;
+        });
         foreach (string coin in new[] { "dropCoinsImage", "middleDropImage", "randomDropCoinsImage" })
             Register("Prefabs/" + coin, () => Make(coin, typeof(Image), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(CoinsCollision)));
         Register("Prefabs/FootFrameImage", () => Make("FootFrameImage", typeof(SpriteAnimation)));
@@ -218,7 +224,7 @@ public static class Scene
                 Add(v, "holeTop", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
                 Add(v, "middleHole", typeof(BoxCollider2D), typeof(MiddleHoleCollision));
                 Add(v, "bottomWall", typeof(BoxCollider2D));
-                Hide(Add(v, "FootFrameImage", typeof(SpriteAnimation)));
+                Add(v, "FootFrameImage", typeof(SpriteAnimation));
                 break;
             case "PopupView":
                 PlayScreen(v.GetComponent<PopupView>());

@@ -1,0 +1,249 @@
+using System.Linq;
+using DragonBones;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PartsTests : GameTest
+{
+    void SummaryWithScore(int score)
+    {
+        StartRound();
+        GameData.TempScore = score;
+        Stomp();
+        Call("ADReviveView", "OnClickClose");
+        if (View == "ADReviveView") Call("ADReviveView", "OnClickClose");
+    }
+
+    [Fact]
+    public void RatingGuideShowsOnAGoodThirdOpeningAndFiveStarsEndIt()
+    {
+        StartPlayed(() => ScoreGuideUtils.OpenGametimes = 2);
+        Assert.Equal(3, ScoreGuideUtils.OpenGametimes);
+        SummaryWithScore(16);
+        var dialog = Live<ScoreDialogCtrl>();
+        Assert.NotNull(dialog);
+        Assert.True(Logged("FB.LogAppEvent ShowGuide {openTimes=3, score=16}"));
+        Assert.False(dialog.mConfirmBtn.interactable);
+        Call("ScoreDialogCtrl", "OnClickImage_3");
+        Assert.Equal("Neitheher like or dislike", dialog.mScoreTips.text);
+        Assert.Equal("feedback_press", dialog.mScoreImage3.overrideSprite.name);
+        Assert.Equal("feedback_unpress", dialog.mScoreImage4.overrideSprite.name);
+        Call("ScoreDialogCtrl", "OnClickConfirm");
+        var feedback = Live<FeedbackDialogCtrl>();
+        Assert.Equal("Help us to improve", feedback.mFeedbackTitle.text);
+        Call("FeedbackDialogCtrl", "OnClickRateBtn");
+        Assert.False(Live<FeedbackDialogCtrl>());
+        Assert.True(ScoreGuideUtils.CanShowScoreGuide);
+
+        // Same day again: no dialog.
+        Call("SettlementView", "OnClickHome");
+        SummaryWithScore(30);
+        Assert.False(Live<ScoreDialogCtrl>());
+
+        ScoreGuideUtils.LastShowTimeDate = System.DateTime.Now.Date.AddDays(-1);
+        Call("SettlementView", "OnClickHome");
+        SummaryWithScore(40);
+        Call("ScoreDialogCtrl", "OnClickImage_5");
+        Assert.False(Live<ScoreDialogCtrl>());
+        Call("FeedbackDialogCtrl", "OnClickRateBtn");
+        Assert.False(ScoreGuideUtils.CanShowScoreGuide);
+        Assert.True(Logged("FB.LogAppEvent GP5Star {openTimes=3, score=40}"));
+    }
+
+    [Fact]
+    public void RatingGuideWaitsForTheThirdOpeningAndABetterScore()
+    {
+        StartPlayed(() => ScoreGuideUtils.OpenGametimes = 1);
+        SummaryWithScore(20);
+        Assert.False(Live<ScoreDialogCtrl>());
+        Call("SettlementView", "OnClickHome");
+        ScoreGuideUtils.OpenGametimes = 3;
+        ScoreGuideUtils.IsFirstTime = false;
+        GameData.LastGameScore = 18;
+        SummaryWithScore(22);
+        Assert.False(Live<ScoreDialogCtrl>());
+        Call("SettlementView", "OnClickHome");
+        SummaryWithScore(28);
+        Assert.NotNull(Live<ScoreDialogCtrl>());
+    }
+
+    [Fact]
+    public void SoundFollowsItsSettings()
+    {
+        StartPlayed();
+        var sound = SoundManager.Instance;
+        int OneShots() => Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "One shot audio");
+
+        SoundUtils.PlayClick();
+        Assert.Equal(1, OneShots());
+        Wait(1.1f);
+        Assert.Equal(0, OneShots());
+        GameData.SoundState = false;
+        SoundUtils.PlayClick();
+        Assert.Equal(0, OneShots());
+        GameData.SoundState = true;
+        sound.SetCanPlaySoundEffect(false);
+        SoundUtils.PlayClick();
+        Assert.Equal(0, OneShots());
+        sound.SetCanPlaySoundEffect(true);
+        Assert.Equal(0.5f, sound.GetEffectSoundVolume());
+
+        sound.SetBackSoundVolume(0);
+        Assert.False(sound.CanPlayBackSound());
+        Assert.True(sound.audioResource.isPlaying);
+        sound.SetBackSoundVolume(0.8f);
+        Assert.True(sound.CanPlayBackSound());
+        Assert.Equal(0.8f, sound.GetBackSoundVolume());
+        Assert.Equal(0.8f, PlayerPrefs.GetFloat(SoundManager.BackSoundVolumeKey));
+
+        string[] foot = { "legfoot", "legfoot", "frogfoot", "legfoot", "charfoot", "charfoot", "legfoot", "charfoot", "legfoot" };
+        for (int i = 0; i < foot.Length; i++)
+        {
+            GameData.SelectThemeIndex = i;
+            SoundUtils.PlayCharFoot();
+            Assert.Equal("woc_sound_" + foot[i], sound.onlySeAudioResource.clip.name);
+            Assert.True(sound.onlySeAudioResource.loop);
+        }
+        SoundUtils.StopCharFoot();
+        Assert.False(sound.onlySeAudioResource.loop);
+    }
+
+    [Fact]
+    public void AdsBridgeWithoutAdControllerAnswersAtOnce()
+    {
+        StartPlayed();
+        var ads = AppUtils.Instance;
+        bool? shown = null;
+        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
+        Assert.False(shown);
+        bool closed = false;
+        ads.LoadInerstitialAD(AppUtils.LUCK_INTERSTITIL_ID, () => closed = true);
+        Assert.True(closed);
+        Assert.False(ads.IsVideoLoaded(AppUtils.REVIVE_VIDEO_ID));
+        Assert.False(ads.IsInterstitialLoaded(AppUtils.GAME_OVER_INTERSTITIAL_ID));
+        Assert.False(ads.IsBannerLoaded(AppUtils.SETTLEMENT_PAGE_BANNER_ID));
+    }
+
+    [Fact]
+    public void AdsBridgeAndroidHandlers()
+    {
+        var asked = new System.Collections.Generic.List<string>();
+        bool loaded = false;
+        StartPlayed(() =>
+        {
+            Application.platform = RuntimePlatform.Android;
+            AndroidJavaObject.StandIn = (cls, method, args) => { asked.Add(method); return method.StartsWith("is") ? (object)loaded : null; };
+        });
+        var ads = AppUtils.Instance;
+        Assert.Contains("loadVideo", asked);
+        bool? shown = null;
+        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
+        Assert.False(shown);
+        loaded = true;
+        shown = null;
+        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
+        Assert.Null(shown);
+        ads.OnRewardedVideoAdClosed("other");
+        Assert.Null(shown);
+        ads.OnRewardedVideoAdClosed(AppUtils.REVIVE_VIDEO_ID);
+        Assert.False(shown);
+
+        asked.Clear();
+        ads.OnError(AppUtils.REVIVE_VIDEO_ID);
+        Wait(9.9f);
+        Assert.DoesNotContain("loadVideo", asked);
+        Wait(0.2f);
+        Assert.Contains("loadVideo", asked);
+
+        int closed = 0;
+        ads.LoadInerstitialAD(AppUtils.LUCK_INTERSTITIL_ID, () => closed++);
+        ads.OnError(AppUtils.LUCK_INTERSTITIL_ID);
+        Assert.Equal(1, closed);
+        ads.showLuck = false;
+        ads.OnAdLoaded(AppUtils.LUCK_INTERSTITIL_ID);
+        Assert.Equal(1, closed);
+
+        asked.Clear();
+        ads.showBanner = false;
+        ads.OnAdLoaded(AppUtils.SETTLEMENT_PAGE_BANNER_ID);
+        Assert.DoesNotContain("showBanner", asked);
+        ads.HideSplash();
+        ads.HideBanner(AppUtils.SETTLEMENT_PAGE_BANNER_ID);
+        Assert.Equal(new[] { "hideBanner" }, asked.Where(a => a != "isBannerLoaded"));
+    }
+
+    [Fact]
+    public void AnalyticsLogsGoldOnceADayAndTheReviveFlag()
+    {
+        StartPlayed(() => GameData.Coin = 12);
+        Assert.True(Logged("FB.LogAppEvent GoldNum 12 {getGold=12}"));
+        Host.Log.Clear();
+        Analysis.LogGoldEvent();
+        Assert.False(Logged("GoldNum"));
+        Analysis.LastTimeDate = System.DateTime.Now.Date.AddDays(-1);
+        Analysis.LogGoldEvent();
+        Assert.True(Logged("FB.LogAppEvent GoldNum 12"));
+
+        Analysis.LogReviveSuccessEvent();
+        Analysis.LogGameOverEvent(3);
+        Assert.True(Logged("FB.LogAppEvent GameOverWithRevive 3 {score=3}"));
+        Analysis.LogNewGameStartEvent();
+        Analysis.LogGameOverEvent(4);
+        Assert.True(Logged("FB.LogAppEvent GameOverWithNoRevive 4 {score=4}"));
+        Analysis.LogUnlockBugClickSuccessEvent(GameData.CharacterType.Snail);
+        Assert.True(Logged("FB.LogAppEvent UnlockBugClickSuccess {charType=Snail}"));
+    }
+
+    [Fact]
+    public void DisplayCopyAndCaches()
+    {
+        StartPlayed();
+        var parent = new GameObject("parent");
+        var copy = DBCharUtils.AddDBChar(2, parent, false, 80, new Vector3(5, 6, 0));
+        Assert.Equal("frog(Clone)", copy.name);
+        Assert.False(copy.activeSelf);
+        Assert.Equal(parent.transform, copy.transform.parent);
+        Assert.Equal(new Vector3(80, 80, 0), copy.transform.localScale);
+        Assert.Equal(new Vector3(5, 6, 0), copy.transform.localPosition);
+        Assert.False(copy.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(copy.GetComponent<Rigidbody2D>().simulated);
+        Assert.Equal("stand", copy.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+        Assert.Throws<System.IndexOutOfRangeException>(() => DBCharUtils.AddDBChar(9, parent));
+
+        Assert.Same(PrefabManager.Load("Prefabs/DBChar/bee"), PrefabManager.Load("Prefabs/DBChar/bee"));
+        Assert.Null(PrefabManager.Load("Prefabs/none"));
+        var other = new GameObject("other");
+        PrefabManager.SetPrefabs("Prefabs/DBChar/bee", other);
+        Assert.Equal("other(Clone)", PrefabManager.New("Prefabs/DBChar/bee").name);
+        Assert.Same(SpriteManager.Load("SpriteIcon/skill"), SpriteManager.Load("SpriteIcon/skill"));
+    }
+
+    [Fact]
+    public void MeshDisplayHandsItsMeshAndTextureToTheRenderer()
+    {
+        StartPlayed();
+        var display = new GameObject("display").AddComponent<UnityUGUIDisplay>();
+        var renderer = display.GetComponent<CanvasRenderer>();
+        var fallback = new Texture2D();
+        display.material.mainTexture = fallback;
+        Assert.Same(fallback, display.mainTexture);
+        var texture = new Texture2D();
+        display.texture = texture;
+        Assert.Same(texture, display.mainTexture);
+        Assert.Same(texture, renderer.texture);
+
+        display.sharedMesh = new Mesh();
+        display.Rebuild(CanvasUpdate.PreRender);
+        Assert.Same(display.sharedMesh, renderer.mesh);
+        renderer.cull = true;
+        display.sharedMesh = new Mesh();
+        display.Rebuild(CanvasUpdate.PreRender);
+        Assert.NotSame(display.sharedMesh, renderer.mesh);
+        Host.Frame();
+        Assert.Same(display.sharedMesh, renderer.mesh);
+
+        var data = System.Activator.CreateInstance(typeof(MainCanvas).Assembly.GetType("DragonBones.UnityTextureData"), true);
+        Assert.IsAssignableFrom<TextureData>(data);
+    }
+}
