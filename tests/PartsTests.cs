@@ -225,10 +225,10 @@ public class PartsTests : GameTest
         StartPlayed();
         var display = new GameObject("display").AddComponent<UnityUGUIDisplay>();
         var renderer = display.GetComponent<CanvasRenderer>();
-        var fallback = new Texture2D();
+        var fallback = new Texture();
         display.material.mainTexture = fallback;
         Assert.Same(fallback, display.mainTexture);
-        var texture = new Texture2D();
+        var texture = new Texture();
         display.texture = texture;
         Assert.Same(texture, display.mainTexture);
         Assert.Same(texture, renderer.texture);

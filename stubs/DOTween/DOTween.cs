@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, OutQuad, OutBack, InOutElastic }
+    public enum Ease { Linear, OutQuad, OutBack, InOutElastic }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     public abstract class Tween
@@ -60,12 +60,7 @@ namespace DG.Tweening
             onComplete?.Invoke();
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (!active) return;
-            if (complete) { Goto(duration * Math.Max(1, loops)); Complete(); }
-            active = false;
-        }
+        public void Kill() { active = false; }
 
         public bool IsPlaying() => active && !complete;
         public Tween Play() => this;

@@ -14,25 +14,16 @@ namespace DragonBones
         public void AdvanceTime(float passedTime) { time += passedTime * timeScale; }
     }
 
-    public class EventObject
-    {
-        public const string COMPLETE = "complete";
-        public string type;
-        public string name;
-        public Armature armature;
-    }
+    public class EventObject { }
 
-    public class TextureData
-    {
-        public string name;
-    }
+    public class TextureData { }
 
     public class Animation
     {
         public const float PlaceholderLength = 1;
         public float timeScale = 1;
         public string lastAnimationName { get; private set; }
-        public bool isPlaying { get; private set; }
+        bool isPlaying;
         public bool isCompleted { get; private set; }
         float position;
         int playTimes;

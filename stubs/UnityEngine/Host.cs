@@ -20,14 +20,13 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
         internal static bool held, heldLastFrame;
         internal static readonly HashSet<KeyCode> keysThisFrame = new HashSet<KeyCode>(), keysPending = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && held && !heldLastFrame;
         public static bool GetMouseButtonUp(int button) => button == 0 && !held && heldLastFrame;
         public static bool GetKeyDown(KeyCode key) => keysThisFrame.Contains(key);
@@ -107,7 +106,6 @@ namespace UnityEngine
             ForEachStarted("Update");
             RunInvokes();
             RunCoroutines();
-            ForEachStarted("LateUpdate");
             Input.heldLastFrame = Input.held;
             EndOfFrame();
         }
@@ -205,11 +203,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner)) c.done = true;
         }
 
         static void RunCoroutines()

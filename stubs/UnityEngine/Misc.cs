@@ -19,7 +19,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, "" + message);
-        public static void LogWarning(object message) => Write(LogType.Warning, "" + message);
         public static void LogError(object message) => Write(LogType.Error, "" + message);
         public static void LogException(Exception e)
         {
@@ -37,12 +36,10 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Mesh : Object { }
     public class Material : Object { public Texture mainTexture; }

@@ -25,14 +25,13 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData { public Vector2 position; public Vector2 delta; }
+    public class PointerEventData { }
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
@@ -44,10 +43,7 @@ namespace UnityEngine.UI
 
     public class VertexHelper
     {
-        readonly List<Vector3> vertices = new List<Vector3>();
-        public int currentVertCount => vertices.Count;
-        public void AddVert(Vector3 position) => vertices.Add(position);
-        public void Clear() => vertices.Clear();
+        public void Clear() { }
     }
 
     [RequireComponent(typeof(CanvasRenderer))]
