@@ -10,7 +10,7 @@ public class AdTests : GameTest
 {
     readonly List<string> asked = new List<string>();
 
-    void OnAndroid(Action saved = null) => StartPlayed(() =>
+    void OnAndroid(System.Action saved = null) => StartPlayed(() =>
     {
         Application.platform = RuntimePlatform.Android;
         AndroidJavaObject.StandIn = (cls, method, args) =>
@@ -20,8 +20,6 @@ public class AdTests : GameTest
         };
         saved?.Invoke();
     });
-
-    delegate void Action();
 
     [Fact]
     public void RewardedReviveOpensANewRoundWithTheScoreKept()
