@@ -52,7 +52,7 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag };
+            var go = new GameObject(src.name) { tag = src.tag };
             go.activeSelfValue = src.activeSelf;
             map[src] = go;
             map[src.transform] = go.transform;
@@ -115,9 +115,7 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             isAsset = Resources.buildingAsset;
