@@ -27,12 +27,14 @@ public class MainMenuView : View<MainMenuView>
         mLockGuideCtrl.meLockGuideView.SetActive(GameData.FirstLotteryState);
         OnSelectTheme(GameData.SelectThemeIndex);
         DelegateCenter.onSelectTheme += OnSelectTheme;
+        DelegateCenter.onUnLockTheme += OnSelectTheme;
     }
 
     void OnDestroy()
     {
         base.OnDestroy();
         DelegateCenter.onSelectTheme -= OnSelectTheme;
+        DelegateCenter.onUnLockTheme -= OnSelectTheme;
     }
 
     public override void Refresh()

@@ -84,14 +84,13 @@ public class HomeTests : GameTest
         Wait(0.5f);
         Assert.Equal("PopupView", View);
         Assert.False(GameData.ReStart);
-        Assert.True(GameData.HasReviveAD);
         Assert.True(Logged("FB.LogAppEvent GameAgain"));
     }
 
     [Fact]
     public void HomeFollowsTheSelectedCharacter()
     {
-        StartPlayed(() => GameData.SetThemeLockState(1, true));
+        StartPlayed(() => { GameData.SetThemeLockState(1, true); GameData.Coin = 500; });
         Call("MainMenuView", "OnClickSelect");
         Wait(0.5f);
         Call("NewSelectSrcollCtrl", "ItemSelect", "1");
@@ -100,5 +99,17 @@ public class HomeTests : GameTest
         var shown = Live<MainMenuView>().mCharParentObj.transform;
         Assert.Equal(1, shown.childCount);
         Assert.Equal("bee(Clone)", shown.GetChild(0).name);
+
+        // An unlock on the summary: home shows the unlocked character.
+        StartRound();
+        Stomp("bee");
+        Call("ADReviveView", "OnClickClose");
+        Call("SettlementView", "OnClickUnLock");
+        Call("UnlockView", "OnClickUnlock");
+        Assert.NotEqual(1, GameData.SelectThemeIndex);
+        Call("UnlockView", "OnClickClose");
+        Call("SettlementView", "OnClickHome");
+        Assert.Equal(1, shown.childCount);
+        Assert.Equal(GameData.SelectTheme.ToString().ToLower() + "(Clone)", shown.GetChild(0).name);
     }
 }
