@@ -1,6 +1,9 @@
 // Runs the game from its first scene at 60 frames per virtual second, on input read from a script
-// file (the first argument) or standard input, and prints every change of the current view and
-// every log line. Input, one command a line ('#' starts a comment):
+// file (the argument) or standard input, and prints every change of the current view and every
+// log line. Settings: --android starts on Android with the stand-in for the ad network's Android
+// side (its answers come as `call AppUtils OnRewarded <id>` and the like); --prefs FILE keeps
+// PlayerPrefs in FILE across starts, read before the scene is built and written when the game
+// quits or the input ends. Input, one command a line ('#' starts a comment):
 //   wait S            run S seconds
 //   press X Y         hold the pointer at screen pixel X Y (origin bottom left, 1080 x 1920)
 //   release           let it go
@@ -8,10 +11,14 @@
 //   call Type Method [arg]   what the button wired to that method does, on the live component
 //   touch A B         a collision between the objects whose names contain A and B
 //   enter A B         a trigger contact between them
+//   drag P            a horizontal drag on the live ScrollRect ending at normalized position P
+//   click A           a tap on the live Button on the object whose name contains A
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -19,9 +26,15 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        int prefs = Array.IndexOf(args, "--prefs");
+        string script = args.Where((a, i) => !a.StartsWith("--") && (prefs < 0 || i != prefs + 1)).FirstOrDefault();
+        TextReader input = script != null ? new StreamReader(script) : Console.In;
         Host.OnLog = line => Console.WriteLine($"[{Time.unscaledTime,7:F2}] {line}");
-        Scene.Build();
+        Scene.Build(() =>
+        {
+            if (prefs >= 0) PlayerPrefs.Open(args[prefs + 1]);
+            if (args.Contains("--android")) Scene.Android();
+        });
         Step(1f / 60);
         string line;
         while ((line = input.ReadLine()) != null)
@@ -32,6 +45,7 @@ public static class Program
             catch (Exception e) { Console.WriteLine($"! {line.Trim()}: {e.Message}"); }
             if (Application.isQuitting) break;
         }
+        PlayerPrefs.Save();
         return 0;
     }
 
@@ -46,6 +60,8 @@ public static class Program
             case "call": Call(w[1], w[2], w.Skip(3).ToArray()); break;
             case "touch": Contact(w, Host.Touch); break;
             case "enter": Contact(w, Host.Enter); break;
+            case "drag": Drag(float.Parse(w[1])); break;
+            case "click": Click(w[1]); break;
             default: throw new ArgumentException("unknown command");
         }
         Step(1f / 60);
@@ -70,6 +86,32 @@ public static class Program
         var m = type.GetMethods().First(x => x.Name == method && x.GetParameters().Length == args.Length);
         object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
         m.Invoke(target, values);
+    }
+
+    /// <summary>
+    /// A horizontal drag on the live ScrollRect, as the EventSystem delivers it: OnBeginDrag, the
+    /// position moved toward `to` over a few frames with OnDrag after each, then OnEndDrag.
+    /// </summary>
+    public static void Drag(float to)
+    {
+        ScrollRect rect = Host.FindLive<ScrollRect>() ?? throw new ArgumentException("no live ScrollRect");
+        var data = new PointerEventData();
+        foreach (var h in rect.gameObject.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+        for (int i = 1, steps = 6; i <= steps; i++)
+        {
+            rect.horizontalNormalizedPosition += (to - rect.horizontalNormalizedPosition) / (steps + 1 - i);
+            foreach (var h in rect.gameObject.GetComponents<IDragHandler>()) h.OnDrag(data);
+            Host.Frame(1f / 60);
+        }
+        foreach (var h in rect.gameObject.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+    }
+
+    /// <summary>A tap on the live Button on the object whose name contains `name`.</summary>
+    public static void Click(string name)
+    {
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name.Contains(name))
+            ?? throw new ArgumentException("no live button " + name);
+        if (button.interactable) button.onClick.Invoke();
     }
 
     static void Contact(string[] w, Func<GameObject, GameObject, bool> send)

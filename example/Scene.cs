@@ -14,27 +14,14 @@ public static class Scene
 {
     static readonly string[] Characters = { "mice", "bee", "frog", "dragonfly", "caterpillar", "earthworm", "hedgehog", "snail", "spider" };
     static readonly Assembly Game = typeof(MainCanvas).Assembly;
-    static (FieldInfo, object)[] initialStatics;
-
     /// <summary>
-    /// A fresh start, as a new run of the game: empty engine, game statics at their initial values.
-    /// `device` runs before the scene is built: the saved data and the platform it starts on.
+    /// A fresh start on an empty engine. `device` runs before the scene is built: the saved data
+    /// and the platform it starts on.
     /// </summary>
     public static void Build(Action device = null)
     {
         Host.Reset();
         UnityEngine.Random.InitState(0);
-        if (initialStatics == null)
-        {
-            var types = Game.GetTypes().Where(t => !t.ContainsGenericParameters).Concat(Views().Select(v => v.BaseType));
-            initialStatics = types.SelectMany(t =>
-            {
-                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
-            }).Select(f => (f, f.GetValue(null))).ToArray();
-        }
-        foreach (var (field, value) in initialStatics)
-            field.SetValue(null, value is System.Collections.IDictionary ? Activator.CreateInstance(value.GetType()) : value);
         device?.Invoke();
         RegisterPrefabs();
 
@@ -54,7 +41,14 @@ public static class Scene
         sound.AddComponent<SoundManager>();
     }
 
-    static Type[] Views() => Game.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
+    /// <summary>The device is an Android phone, with the stand-in for the ad network's Android side.</summary>
+    public static void Android()
+    {
+        Application.platform = RuntimePlatform.Android;
+        AdController.Install();
+    }
+
+    public static Type[] Views() => Game.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
         && t.BaseType.GetGenericTypeDefinition() == typeof(View<>)).ToArray();
 
     // ---- the generic builder ----
@@ -158,7 +152,6 @@ public static class Scene
             foreach (string part in new[] { "foot_Bottom", "foot_Baffle", "foot_Forhead", "foot_Behind" })
                 Add(legObj, part, typeof(BoxCollider2D));
             var tri = Add(legObj, "foot_BottomTri", typeof(BoxCollider2D), typeof(FootEventCtrl));
-            tri.GetComponent<BoxCollider2D>().isTrigger = true;
             var events = tri.GetComponent<FootEventCtrl>();
             Drop(events.mFootBottomBC2D, events.mFootBaffleBC2D);
             events.mFootBottomBC2D = At(legObj, "foot_Bottom").GetComponent<BoxCollider2D>();
@@ -221,7 +214,7 @@ public static class Scene
                 Hide(revive.mRatObj, revive.mLoadText);
                 break;
             case "GameView":
-                Add(v, "holeTop", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+                Add(v, "holeTop", typeof(BoxCollider2D));
                 Add(v, "middleHole", typeof(BoxCollider2D), typeof(MiddleHoleCollision));
                 Add(v, "bottomWall", typeof(BoxCollider2D));
                 Add(v, "FootFrameImage", typeof(SpriteAnimation));
@@ -244,9 +237,8 @@ public static class Scene
         coin.AddComponent<Rigidbody2D>();
         Drop(play.mFootCtrl.mCoinCC2D);
         play.mFootCtrl.mCoinCC2D = coin.GetComponent<CircleCollider2D>();
-        play.mCoinHoleObj.AddComponent<BoxCollider2D>().isTrigger = true;
-        play.mCoinHoleObj.transform.localPosition = new Vector3(0, -650, 0);
-        Add(play.gameObject, "FootLine", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+        Add(play.gameObject, "CoinHole", typeof(BoxCollider2D)).transform.localPosition = new Vector3(0, -650, 0);
+        Add(play.gameObject, "FootLine", typeof(BoxCollider2D));
         Add(play.gameObject, "bottomWall", typeof(BoxCollider2D));
 
         // Skill button at the bottom right, pause button at the top left (canvas units are pixels here).

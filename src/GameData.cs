@@ -141,7 +141,6 @@ public class GameData
 
 	public static DateTime DailyRewardDate
 	{
-		get { return Convert.ToDateTime(PlayerPrefs.GetString("DailyRewardDate", "001/1/1 00:00:00")); }
 		set { PlayerPrefs.SetString("DailyRewardDate", value.ToString()); }
 	}
 

@@ -12,7 +12,6 @@ public class PopupView : View<PopupView>
     public GameObject mCharLayerObj;
     public FootCtrl mFootCtrl;
     public GameObject mCoinObj;
-    public GameObject mCoinHoleObj;
     public GuideCtrl mGuideCtrl;
     public SkillBtnCtrl mSkillBtnCtrl;
     public PauseBtnCtrl mPauseBtnCtrl;
@@ -100,7 +99,11 @@ public class PopupView : View<PopupView>
     private void DropCoin()
     {
         mCoinObj.GetComponent<Image>().DOFade(1.0f, 0.1f);
-        mCoinObj.transform.localPosition = new Vector3(Random.Range(-400f, 400f), 600, 0);
+        // The coin drops anywhere across the screen but over the hole in the middle.
+        float randomX = Random.Range(-600, 600);
+        if (randomX > -100 && randomX < 100)
+            randomX += 300;
+        mCoinObj.transform.localPosition = new Vector3(randomX, 600, 0);
         mCoinObj.GetComponent<CircleCollider2D>().enabled = true;
         mCoinObj.GetComponent<Rigidbody2D>().simulated = true;
         SoundUtils.PlayDropCoin();

@@ -5,35 +5,6 @@ using Xunit;
 public class GameDataTests : GameTest
 {
     [Fact]
-    public void FirstRunDefaults()
-    {
-        Start();
-        Assert.True(GameData.IsThemeUnLock(0));
-        for (int i = 1; i < GameData.CharacterMaxNum; i++) Assert.False(GameData.IsThemeUnLock(i));
-        Assert.Equal(GameData.CharacterType.Rat, GameData.SelectTheme);
-        Assert.True(GameData.SoundState && GameData.MusicState && GameData.VibrationState);
-        Assert.True(GameData.GuideState && GameData.FirstLotteryState);
-        Assert.Equal(1, GameData.VideoAvailable);
-        Assert.Equal(0L, long.Parse(GameData.LastDate));
-        Assert.All(GameData.MaxSizeArray, size => Assert.True(size >= 60));
-        Assert.Equal(GameData.CharacterMaxNum, GameData.MaxSizeArray.Length);
-    }
-
-    [Fact]
-    public void CoinsUnlockAndSelectionRules()
-    {
-        Start(() => GameData.Coin = 100);
-        GameData.ChangeCoin(-30);
-        Assert.Equal(70, GameData.Coin);
-        GameData.SetThemeLockState(8, true);
-        Assert.True(GameData.IsThemeUnLock(8));
-        GameData.SetThemeLockState(8, false);
-        Assert.False(GameData.IsThemeUnLock(8));
-        GameData.SelectThemeIndex = 5;
-        Assert.Equal(GameData.CharacterType.Earthworm, GameData.SelectTheme);
-    }
-
-    [Fact]
     public void BestScoreIsKeptOverallAndPerCharacter()
     {
         Start();

@@ -2,6 +2,7 @@
 // the game's own code; no message method may have thrown by the end.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +10,19 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-    /// <summary>Starts the game; `saved` sets what an earlier run left in PlayerPrefs.</summary>
+    static (FieldInfo, object)[] initialStatics;
+
+    /// <summary>Starts the game as a new run: game statics at their initial values; `saved` sets what an earlier run left in PlayerPrefs.</summary>
     protected void Start(Action saved = null)
     {
+        initialStatics ??= typeof(MainCanvas).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .Concat(Scene.Views().Select(v => v.BaseType)).SelectMany(t =>
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+            }).Select(f => (f, f.GetValue(null))).ToArray();
+        foreach (var (field, value) in initialStatics)
+            field.SetValue(null, value is System.Collections.IDictionary ? Activator.CreateInstance(value.GetType()) : value);
         Scene.Build(saved);
         Host.Frame();
     }

@@ -58,7 +58,7 @@ public class GameViewTests : GameTest
         Host.Frame();
         var frog = Named("frog(Clone)");
         float y = frog.transform.position.y;
-        Named("frogSkillButton").GetComponent<Button>().onClick.Invoke();
+        Program.Click("frogSkillButton");
         Host.Frame();
         Assert.False(Named("frogSkillButton(Clone)"));
         Assert.Equal("jump", frog.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);

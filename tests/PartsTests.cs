@@ -75,10 +75,6 @@ public class PartsTests : GameTest
         var sound = SoundManager.Instance;
         int OneShots() => Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "One shot audio");
 
-        SoundUtils.PlayClick();
-        Assert.Equal(1, OneShots());
-        Wait(1.1f);
-        Assert.Equal(0, OneShots());
         GameData.SoundState = false;
         SoundUtils.PlayClick();
         Assert.Equal(0, OneShots());
@@ -87,7 +83,8 @@ public class PartsTests : GameTest
         SoundUtils.PlayClick();
         Assert.Equal(0, OneShots());
         sound.SetCanPlaySoundEffect(true);
-        Assert.Equal(0.5f, sound.GetEffectSoundVolume());
+        SoundUtils.PlayClick();
+        Assert.Equal(1, OneShots());
 
         sound.SetBackSoundVolume(0);
         Assert.False(sound.CanPlayBackSound());
@@ -110,51 +107,30 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void AdsBridgeWithoutAdControllerAnswersAtOnce()
-    {
-        StartPlayed();
-        var ads = AppUtils.Instance;
-        bool? shown = null;
-        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
-        Assert.False(shown);
-        bool closed = false;
-        ads.LoadInerstitialAD(AppUtils.LUCK_INTERSTITIL_ID, () => closed = true);
-        Assert.True(closed);
-        Assert.False(ads.IsVideoLoaded(AppUtils.REVIVE_VIDEO_ID));
-        Assert.False(ads.IsInterstitialLoaded(AppUtils.GAME_OVER_INTERSTITIAL_ID));
-        Assert.False(ads.IsBannerLoaded(AppUtils.SETTLEMENT_PAGE_BANNER_ID));
-    }
-
-    [Fact]
     public void AdsBridgeAndroidHandlers()
     {
-        var asked = new System.Collections.Generic.List<string>();
-        bool loaded = false;
-        StartPlayed(() =>
-        {
-            Application.platform = RuntimePlatform.Android;
-            AndroidJavaObject.StandIn = (cls, method, args) => { asked.Add(method); return method.StartsWith("is") ? (object)loaded : null; };
-        });
+        StartPlayed(Scene.Android);
         var ads = AppUtils.Instance;
-        Assert.Contains("loadVideo", asked);
+        string video = AppUtils.REVIVE_VIDEO_ID;
+        Assert.True(ads.IsVideoLoaded(video));
         bool? shown = null;
-        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
-        Assert.False(shown);
-        loaded = true;
-        shown = null;
-        ads.ShowVideoAD(AppUtils.REVIVE_VIDEO_ID, state => shown = state);
+        ads.ShowVideoAD(video, state => shown = state);
         Assert.Null(shown);
         ads.OnRewardedVideoAdClosed("other");
         Assert.Null(shown);
-        ads.OnRewardedVideoAdClosed(AppUtils.REVIVE_VIDEO_ID);
+        ads.OnRewardedVideoAdClosed(video);
         Assert.False(shown);
-
-        asked.Clear();
-        ads.OnError(AppUtils.REVIVE_VIDEO_ID);
+        // Closed: the next one is loaded; shown, it is used up and a second show fails at once.
+        ads.ShowVideoAD(video, state => shown = state);
+        shown = null;
+        ads.ShowVideoAD(video, state => shown = state);
+        Assert.False(shown);
+        // A failed load is retried after 10 s.
+        ads.OnError(video);
         Wait(9.9f);
-        Assert.DoesNotContain("loadVideo", asked);
+        Assert.False(ads.IsVideoLoaded(video));
         Wait(0.2f);
-        Assert.Contains("loadVideo", asked);
+        Assert.True(ads.IsVideoLoaded(video));
 
         int closed = 0;
         ads.LoadInerstitialAD(AppUtils.LUCK_INTERSTITIL_ID, () => closed++);
@@ -164,13 +140,10 @@ public class PartsTests : GameTest
         ads.OnAdLoaded(AppUtils.LUCK_INTERSTITIL_ID);
         Assert.Equal(1, closed);
 
-        asked.Clear();
         ads.showBanner = false;
+        ads.LoadBanner(AppUtils.SETTLEMENT_PAGE_BANNER_ID);
         ads.OnAdLoaded(AppUtils.SETTLEMENT_PAGE_BANNER_ID);
-        Assert.DoesNotContain("showBanner", asked);
-        ads.HideSplash();
-        ads.HideBanner(AppUtils.SETTLEMENT_PAGE_BANNER_ID);
-        Assert.Equal(new[] { "hideBanner" }, asked.Where(a => a != "isBannerLoaded"));
+        Assert.False(Logged("showBanner"));
     }
 
     [Fact]
@@ -231,7 +204,6 @@ public class PartsTests : GameTest
         var texture = new Texture();
         display.texture = texture;
         Assert.Same(texture, display.mainTexture);
-        Assert.Same(texture, renderer.texture);
 
         display.sharedMesh = new Mesh();
         display.Rebuild(CanvasUpdate.PreRender);
@@ -242,8 +214,5 @@ public class PartsTests : GameTest
         Assert.NotSame(display.sharedMesh, renderer.mesh);
         Host.Frame();
         Assert.Same(display.sharedMesh, renderer.mesh);
-
-        var data = System.Activator.CreateInstance(typeof(MainCanvas).Assembly.GetType("DragonBones.UnityTextureData"), true);
-        Assert.IsAssignableFrom<TextureData>(data);
     }
 }

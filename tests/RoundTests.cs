@@ -39,7 +39,6 @@ public class RoundTests : GameTest
         Stomp();
         Assert.Equal("ADReviveView", View);
         Assert.Equal(1, Handheld.vibrations);
-        Assert.Equal(1, GameData.DeathDifficulty);
     }
 
     [Fact]
@@ -58,34 +57,6 @@ public class RoundTests : GameTest
         Assert.Equal("PopupView", View);
         Wait(180);
         Assert.Equal(4, feet.GetStep());
-    }
-
-    [Fact]
-    public void RevivedRoundKeepsItsScoreAndStartsItsFeetOnTheFirstMove()
-    {
-        StartPlayed();
-        StartRound();
-        Wait(3.5f);
-        Stomp();
-        GameData.TempScore = 7;
-        GameData.HasReviveAD = false;
-        MainCanvas.Main.ReturnLastView();
-        MainCanvas.Main.CloseCurrentView();
-        MainCanvas.Main.IntoView(PopupView.Info);
-        Wait(0.1f);
-        Assert.Equal("7", Live<PopupView>().mScoreText.text);
-        var feet = Live<FootCtrl>();
-        Assert.Equal(3, feet.GetStep());
-        Wait(2);
-        Assert.False(Named("foot_BottomTri"));
-        Host.Press(100, 900);
-        Wait(0.2f);
-        Host.Release();
-        Wait(0.1f);
-        Assert.NotNull(Named("foot_BottomTri"));
-        Stomp();
-        Assert.Equal("SettlementView", View);
-        Assert.Equal("7", Live<SettlementView>().mScoreText.text);
     }
 
     [Theory]

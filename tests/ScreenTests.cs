@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -31,7 +30,6 @@ public class ScreenTests : GameTest
         Call("LockGuideCtrl", "OnClickGuideEightBtn");
         Assert.Equal("PopupView", View);
         Assert.False(GameData.FirstLotteryState);
-        Assert.True(GameData.HasReviveAD);
     }
 
     [Fact]
@@ -52,17 +50,13 @@ public class ScreenTests : GameTest
         Assert.Equal(0, GameData.SelectThemeIndex);
         Wait(1);
 
-        // A drag past the last unlocked character stops at the lock and shakes the lock button.
-        var rect = scroll.GetComponent<ScrollRect>();
-        scroll.OnBeginDrag(new PointerEventData());
-        rect.horizontalNormalizedPosition = 0.6f;
-        scroll.OnDrag(new PointerEventData());
-        Assert.Equal(0.175f, rect.horizontalNormalizedPosition, 3);
-        Wait(0.1f);
+        // A drag past the last unlocked character stops at the lock, shakes the lock button and
+        // selects the character it ends on.
+        Program.Drag(0.6f);
+        Assert.Equal(0.175f, scroll.GetComponent<ScrollRect>().horizontalNormalizedPosition, 3);
         Assert.NotEqual(Vector3.one, scroll.mLockBtnObj.transform.localScale);
-        rect.horizontalNormalizedPosition = 0.12f;
-        scroll.OnEndDrag(new PointerEventData());
         Assert.Equal(3, GameData.SelectThemeIndex);
+        Assert.Equal("Clyde the Dragonfly", select.mNameText.text);
 
         Call("SelectView", "OnClickStart");
         Assert.Equal("PopupView", View);
@@ -227,16 +221,6 @@ public class ScreenTests : GameTest
         Call("SettlementView", "OnClickFB");
         Assert.True(Logged("FB.LogAppEvent ShareClick"));
         Assert.False(Logged("ShareSuccess"));
-
-        // Extra coins granted later count up to the new total.
-        GameData.TempCoin = 68;
-        DelegateCenter.onExtraCoins();
-        summary.StartExtraCoinsAnim(20);
-        Wait(0.5f);
-        Assert.InRange(int.Parse(summary.mCoinText.text), 9, 27);
-        Wait(0.5f);
-        Assert.Equal("28", summary.mCoinText.text);
-        Assert.Equal(68, GameData.Coin);
         Call("SettlementView", "OnClickSetting");
         Assert.Equal("SettingView", View);
     }

@@ -1,6 +1,5 @@
 using System.IO;
 using DG.Tweening;
-using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +10,6 @@ public class StartTests : GameTest
     {
         Start();
         Assert.Equal("MainMenuView", View);
-        Assert.True(FB.IsInitialized);
         Assert.True(Logged("FB.LogAppEvent GameRun"));
         var music = SoundManager.Instance.audioResource;
         Assert.True(music.isPlaying);

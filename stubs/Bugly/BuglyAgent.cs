@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public enum LogSeverity { Log, LogDebug, LogInfo, LogWarning, LogAssert, LogError, LogException }
+public enum LogSeverity { Log, LogWarning, LogError, LogException }
 
 public static class BuglyAgent
 {

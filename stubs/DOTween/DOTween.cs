@@ -11,7 +11,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum Ease { Linear, OutQuad, OutBack, InOutElastic }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {

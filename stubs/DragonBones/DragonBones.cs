@@ -1,18 +1,12 @@
 // Stand-in for the DragonBones Unity runtime (UnityArmatureComponent, Armature, Animation,
 // WorldClock, EventObject, TextureData). The art is missing, so every animation has a placeholder
-// length of one second, scaled by the animation's timeScale and the world clock's. playTimes N
+// length of one second, scaled by the animation's timeScale. playTimes N
 // completes after N plays; -1 and 0 loop.
 using UnityEngine;
 
 namespace DragonBones
 {
-    public class WorldClock
-    {
-        public static readonly WorldClock clock = new WorldClock();
-        public float time;
-        public float timeScale = 1;
-        public void AdvanceTime(float passedTime) { time += passedTime * timeScale; }
-    }
+    public class WorldClock { }
 
     public class EventObject { }
 
@@ -20,7 +14,7 @@ namespace DragonBones
 
     public class Animation
     {
-        public const float PlaceholderLength = 1;
+        const float PlaceholderLength = 1;
         public float timeScale = 1;
         public string lastAnimationName { get; private set; }
         bool isPlaying;
@@ -50,7 +44,7 @@ namespace DragonBones
         internal void AdvanceTime(float passedTime)
         {
             if (!isPlaying) return;
-            position += passedTime * timeScale * WorldClock.clock.timeScale;
+            position += passedTime * timeScale;
             if (playTimes > 0 && position >= playTimes * PlaceholderLength)
             {
                 position = playTimes * PlaceholderLength;
@@ -75,7 +69,6 @@ namespace DragonBones
 
         void Update()
         {
-            WorldClock.clock.AdvanceTime(Time.deltaTime);
             armature.AdvanceTime(Time.deltaTime);
         }
     }

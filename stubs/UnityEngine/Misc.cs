@@ -1,14 +1,16 @@
-// Stand-in for the rest of UnityEngine that the game calls: Debug, PlayerPrefs (in memory),
+// Stand-in for the rest of UnityEngine that the game calls: Debug, PlayerPrefs (in memory or a file),
 // Resources (prefabs the host registers, blank placeholders for missing art and sound),
 // assets, AudioSource, 2D physics as state only, Camera, Canvas, CanvasGroup, Application,
-// Handheld, and AndroidJavaClass/AndroidJavaObject answering default values.
+// Handheld, and AndroidJavaClass/AndroidJavaObject answering default values or those of a stand-in.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -37,6 +39,31 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
+
+        /// <summary>The file that keeps them across starts, as a phone's storage does; null keeps them in memory.</summary>
+        static string file;
+
+        /// <summary>Keeps them in the file from now on, starting from what it holds (one "key, type, value" line each).</summary>
+        public static void Open(string path)
+        {
+            file = path;
+            values.Clear();
+            if (!File.Exists(path)) return;
+            foreach (string[] p in File.ReadAllLines(path).Select(l => l.Split('\t')))
+            {
+                string value = Uri.UnescapeDataString(p[2]);
+                values[p[0]] = p[1] == "int" ? int.Parse(value, CultureInfo.InvariantCulture)
+                    : p[1] == "float" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+            }
+        }
+
+        /// <summary>Writes them to the file, when there is one.</summary>
+        public static void Save()
+        {
+            if (file == null) return;
+            File.WriteAllLines(file, values.Select(v => v.Key + "\t" + (v.Value is int ? "int" : v.Value is float ? "float" : "string")
+                + "\t" + Uri.EscapeDataString(Convert.ToString(v.Value, CultureInfo.InvariantCulture))));
+        }
     }
 
     public class Texture : Object { }
@@ -56,7 +83,6 @@ namespace UnityEngine
         public static void Register(string path, Func<GameObject> build) { builders[path] = build; loaded.Remove(path); }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(GameObject));
 
         public static Object Load(string path, Type type)
         {
@@ -102,17 +128,17 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public class Rigidbody2D : Component
     {
         public bool simulated = true;
         public float gravityScale = 1;
-        public Vector2 velocity;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => velocity += force * (mode == ForceMode2D.Force ? Time.deltaTime : 1);
+        /// <summary>Physics is not simulated: the force moves nothing.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode) { }
     }
 
-    public class Collider2D : Behaviour { public bool isTrigger; }
+    public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D { }
     public class CircleCollider2D : Collider2D { }
 
@@ -151,7 +177,7 @@ namespace UnityEngine
 
     public class CanvasGroup : Component { public float alpha = 1; }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -161,7 +187,8 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void Raise(string text, string trace, LogType type) => logMessageReceived?.Invoke(text, trace, type);
-        public static void Quit() { quitRequested = true; Host.Write("Application.Quit"); }
+        /// <summary>Unity writes PlayerPrefs when the game quits.</summary>
+        public static void Quit() { quitRequested = true; PlayerPrefs.Save(); Host.Write("Application.Quit"); }
     }
 
     public static class Handheld
@@ -171,12 +198,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The Java side is not here: every call answers its type's default value, unless a test stands
-    /// in for it through StandIn (class name, method, arguments) -> answer.
+    /// The Java side is not here: every call answers its type's default value, unless a stand-in of
+    /// that side (stubs/AdController) answers through StandIn (class name, method, arguments) -> answer.
     /// </summary>
     public class AndroidJavaObject
     {
-        public static Func<string, string, object[], object> StandIn;
+        internal static Func<string, string, object[], object> StandIn;
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
@@ -64,7 +63,7 @@ namespace UnityEngine
                 go.Attach(nc);
                 map[comp] = nc;
             }
-            foreach (Transform child in src.transform)
+            foreach (Transform child in src.transform.children)
                 Clone(child.gameObject, map).transform.AttachTo(go.transform);
             return go;
         }
@@ -114,7 +113,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -175,7 +173,7 @@ namespace UnityEngine
         public GameObject gameObject { get => _gameObject; internal set => _gameObject = value; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
@@ -213,7 +211,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentValue;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -226,7 +224,6 @@ namespace UnityEngine
         public Transform parent => parentValue;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 position
         {

@@ -39,7 +39,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender }
+    public enum CanvasUpdate { PreRender }
 
     public class VertexHelper
     {
