@@ -45,6 +45,7 @@ public static class Program
             catch (Exception e) { Console.WriteLine($"! {line.Trim()}: {e.Message}"); }
             if (Application.isQuitting) break;
         }
+        // The game quit or the input ended: PlayerPrefs are written, as Unity does when the game quits.
         PlayerPrefs.Save();
         return 0;
     }

@@ -187,8 +187,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void Raise(string text, string trace, LogType type) => logMessageReceived?.Invoke(text, trace, type);
-        /// <summary>Unity writes PlayerPrefs when the game quits.</summary>
-        public static void Quit() { quitRequested = true; PlayerPrefs.Save(); Host.Write("Application.Quit"); }
+        public static void Quit() { quitRequested = true; Host.Write("Application.Quit"); }
     }
 
     public static class Handheld
