@@ -51,7 +51,7 @@ public class Analysis : MonoBehaviour
     public static void LogGainGoldNumEvent(int gainGold)
     {
         var parmas = new Dictionary<string, object>();
-        parmas["useGold"] =  gainGold;
+        parmas["gainGold"] =  gainGold;
         FB.LogAppEvent("GainGoldNum", (float)gainGold, parmas);
         LogError ("LogGainGoldNumEvent=================>gainGold:" + gainGold);
     }

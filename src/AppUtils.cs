@@ -16,13 +16,13 @@ public class AppUtils : MonoBehaviour {
 	const string FACEBOOK_APP_KEY = "YOUR_FACEBOOK_APP_ID";
 
 	/// <summary>
-	/// Awake stores the scene component here, so callers get the configured object with its Android
-	/// handles only once Awake has run.
+	/// Awake stores the scene component here; a caller before that gets a new one on its own object,
+	/// configured by its own Awake.
 	/// </summary>
 	public static AppUtils Instance {
 		get {
 			if (_instance == null) {
-				_instance = new AppUtils ();
+				_instance = new GameObject ("AppUtils").AddComponent<AppUtils> ();
 			}
 			return _instance;
 		}

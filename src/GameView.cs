@@ -120,9 +120,24 @@ public class GameView : View<GameView>
     public CharacterType characterType;
 
 
+    /// <summary>
+    /// The handlers Start adds to the collision events, kept so that OnDestroy removes them.
+    /// </summary>
+    private RolesCollision.SelectThemeDelegate onSelectThemeHandler;
+    private MiddleHoleCollision.SelectThemeDelegate onSelectThemeRandomHandler;
+    private WallsCollision.SelectThemeDelegate onSelectThemeFootFrameHandler;
+
     void Awake()
     {
         base.Awake();
+    }
+
+    void OnDestroy()
+    {
+        base.OnDestroy();
+        RolesCollision.onSelectTheme -= onSelectThemeHandler;
+        MiddleHoleCollision.onSelectThemeRandom -= onSelectThemeRandomHandler;
+        WallsCollision.onSelectThemeFootFrame -= onSelectThemeFootFrameHandler;
     }
 
     // Use this for initialization  
@@ -147,9 +162,9 @@ public class GameView : View<GameView>
         print("脚类型数组的内容为:" + numListToString(numArray) + "---------------->");
 
         //随机取出任意类型的索引
-        int ii = UnityEngine.Random.Range(1, numArray.Length);
+        int ii = UnityEngine.Random.Range(1, numArray.Length + 1);
         // Random.Range with integer arguments excludes its maximum, so with eight slots ii is 1 to
-        // 7 and the first foot plays one of foot1_motion to foot7_motion.
+        // 8 and the first foot plays one of foot1_motion to foot8_motion.
         randomIndexString = ii.ToString();
         print("当前脚的索引为:" + randomIndexString + "----------------->");
 
@@ -356,7 +371,7 @@ public class GameView : View<GameView>
 
         // Each firing of this event spawns another middle coin drop image; the theme value is only
         // logged.
-        RolesCollision.onSelectTheme += delegate (int theme)
+        RolesCollision.onSelectTheme += onSelectThemeHandler = delegate (int theme)
         {
             Debug.Log(theme);
             middleCoinPrefabObj = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/middleDropImage"));
@@ -369,7 +384,7 @@ public class GameView : View<GameView>
         // After this event, the next press plays running_coin and the next release plays
         // stand_coin, because isCollsion becomes true and isHoleTri false. The theme argument is
         // not read.
-        MiddleHoleCollision.onSelectThemeRandom += delegate (int theme)
+        MiddleHoleCollision.onSelectThemeRandom += onSelectThemeRandomHandler = delegate (int theme)
         {
 
             randomCoinPrefabObj = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/randomDropCoinsImage"));
@@ -389,7 +404,7 @@ public class GameView : View<GameView>
 
 
 
-        WallsCollision.onSelectThemeFootFrame += delegate (int theme)
+        WallsCollision.onSelectThemeFootFrame += onSelectThemeFootFrameHandler = delegate (int theme)
         {
 
 
@@ -978,8 +993,8 @@ public class GameView : View<GameView>
 
 
         //重复获取脚的样式类型
-        int iiii = UnityEngine.Random.Range(1, numArray.Length);
-        // Draws a fresh index from 1 to 7 every frame; only the value present when
+        int iiii = UnityEngine.Random.Range(1, numArray.Length + 1);
+        // Draws a fresh index from 1 to 8 every frame; only the value present when
         // delayLoadFootObt wakes is ever used.
         randomIndexString1 = iiii.ToString();
 
@@ -1067,6 +1082,7 @@ public class GameView : View<GameView>
         text = whiteSkillButton.transform.Find("Text").GetComponent<Text>();
         Debug.Log(text.text);
         count = int.Parse(text.text);
+        repeatCount = 0;
         // The first tick comes one second after the click and then one every second, calling
         // setInterval by name, so that string must match the method name.
         InvokeRepeating("setInterval", 1, 1);
@@ -1077,7 +1093,7 @@ public class GameView : View<GameView>
     }
 
     /// <summary>
-    /// Counts setInterval ticks; the thirtieth tick ends the countdown whatever count holds.
+    /// Counts setInterval ticks since OnClick; the thirtieth tick ends the countdown whatever count holds.
     /// </summary>
     private int repeatCount;
 
@@ -1264,6 +1280,7 @@ public class GameView : View<GameView>
             // from (100, 60) the target is (100, -340) and the gap is 400.
             targetPosition = new Vector2(frogVector2.x, -340);
             distanceToTarget = Vector2.Distance(frogVector2, targetPosition);
+            move = true;
             // The coroutine runs on this component, so it stops if this object is disabled or
             // destroyed.
             StartCoroutine(StartJump());
@@ -1301,8 +1318,8 @@ public class GameView : View<GameView>
 
     private Vector2 targetPosition;
     /// <summary>
-    /// speed is the jump's travel rate in units per second. move keeps StartJump's loop running and
-    /// is set false when the frog arrives.
+    /// speed is the jump's travel rate in units per second. move keeps StartJump's loop running; each
+    /// jump sets it true and it is set false when the frog arrives.
     /// </summary>
     float speed = 6;    // 初速度
     bool move = true;

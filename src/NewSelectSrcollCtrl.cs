@@ -42,7 +42,7 @@ public class NewSelectSrcollCtrl : MonoBehaviour, IBeginDragHandler, IDragHandle
         "Mayo the Snail",
         "Leddie the Spidie"
     };
-    private float[] mPageArray = new float[] { 0f, 0.125f, 0.25f, 0.375f, 0.5f, 0.627f, 0.75f, 0.875f, 1f };
+    private float[] mPageArray = new float[] { 0f, 0.125f, 0.25f, 0.375f, 0.5f, 0.625f, 0.75f, 0.875f, 1f };
     private float mLockHorizontalPos;
     private float mTargatHorizontalPos;
 

@@ -96,9 +96,8 @@ public class SettlementView : View<SettlementView>
 	}
 
 	public void StartExtraCoinsAnim(int addNum) {
-		// Uses mAddCoinNum from the previous call, which is zero the first time, before it is
-		// replaced on the next line.
-		mCoinText.text = string.Empty + (mGainCoins - mAddCoinNum);
+		// Starts at the total less the steps to come, as InvokeCoinNum counts.
+		mCoinText.text = string.Empty + (mGainCoins - addNum);
 		mAddCoinNum = addNum;
 		mAddCoinIndex = 0;
 		// Spreads the count over about 0.5 s after a 0.3 s delay; addNum 50 gives one step every

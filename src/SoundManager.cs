@@ -32,10 +32,10 @@ public class SoundManager : MonoBehaviour
         get
         {
             // Awake assigns _instance, so once the component has woken this returns that
-            // component.
+            // component; before that, a new one is made on its own object with an AudioSource.
             if (_instance == null)
             {
-                _instance = new SoundManager();
+                _instance = new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
             }
             return _instance;
         }
@@ -179,10 +179,10 @@ public class SoundManager : MonoBehaviour
     {
         curClipName = name;
 
-        // The path is tested for containing the loaded clip's name. A clip loaded from
+        // The path's last part is compared with the loaded clip's name. A clip loaded from
         // "Sound/wall" is named "wall", so asking for "Sound/wall" again with canPlay true leaves
         // it playing without a restart.
-        if (audioResource.clip != null && name.IndexOf(audioResource.clip.name) > -1)
+        if (audioResource.clip != null && name.Substring(name.LastIndexOf('/') + 1) == audioResource.clip.name)
         {
             if (!canPlay)
             {

@@ -48,6 +48,13 @@ public class GameViewTests : GameTest
         Assert.True(Named("FootFrameImage").activeSelf);
         Touch("frog(Clone)", "foot_2Bottom");
         Assert.Equal("ADReviveView", View);
+
+        // Gone, the screen no longer answers the collision events.
+        MainCanvas.Main.ReturnRoot();
+        Host.Frame();
+        Assert.Null(RolesCollision.onSelectTheme);
+        Assert.Null(MiddleHoleCollision.onSelectThemeRandom);
+        Assert.Null(WallsCollision.onSelectThemeFootFrame);
     }
 
     [Fact]

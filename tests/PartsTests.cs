@@ -71,7 +71,11 @@ public class PartsTests : GameTest
     [Fact]
     public void SoundFollowsItsSettings()
     {
-        StartPlayed();
+        // Read before the scene's SoundManager wakes: a working one on its own object.
+        SoundManager early = null;
+        StartPlayed(() => early = SoundManager.Instance);
+        early.PlayBacksound("Sound/woc_sound_bg", true);
+        Assert.True(early.audioResource.isPlaying);
         var sound = SoundManager.Instance;
         int OneShots() => Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "One shot audio");
 
@@ -93,6 +97,8 @@ public class PartsTests : GameTest
         Assert.True(sound.CanPlayBackSound());
         Assert.Equal(0.8f, sound.GetBackSoundVolume());
         Assert.Equal(0.8f, PlayerPrefs.GetFloat(SoundManager.BackSoundVolumeKey));
+        sound.PlayBacksound("Sound/woc_sound_bg2", true);
+        Assert.Equal("woc_sound_bg2", sound.audioResource.clip.name);
 
         string[] foot = { "legfoot", "legfoot", "frogfoot", "legfoot", "charfoot", "charfoot", "legfoot", "charfoot", "legfoot" };
         for (int i = 0; i < foot.Length; i++)
@@ -109,9 +115,12 @@ public class PartsTests : GameTest
     [Fact]
     public void AdsBridgeAndroidHandlers()
     {
-        StartPlayed(Scene.Android);
+        // Read before the scene's AppUtils wakes: one on its own object, with the Android handles.
+        AppUtils early = null;
+        StartPlayed(() => { Scene.Android(); early = AppUtils.Instance; });
         var ads = AppUtils.Instance;
         string video = AppUtils.REVIVE_VIDEO_ID;
+        Assert.True(early.IsVideoLoaded(video));
         Assert.True(ads.IsVideoLoaded(video));
         bool? shown = null;
         ads.ShowVideoAD(video, state => shown = state);

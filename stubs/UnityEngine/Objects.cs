@@ -122,6 +122,11 @@ namespace UnityEngine
             Host.Register(this);
         }
 
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type type in components) AddComponent(type);
+        }
+
         internal void Attach(Component c)
         {
             c.gameObject = this;
