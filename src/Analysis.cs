@@ -37,7 +37,7 @@ public class Analysis : MonoBehaviour
 			int goldNum = GameData.Coin;
             var parmas = new Dictionary<string, object>();
 			parmas["getGold"] =  goldNum;
-			FB.LogAppEvent("GoldNum", (float)goldNum, parmas);
+			FB.LogAppEvent("GoldNum", goldNum, parmas);
             LogError ("LogGoldEvent=================>getGold:" + goldNum);
         }
     }
@@ -45,14 +45,14 @@ public class Analysis : MonoBehaviour
     {
         var parmas = new Dictionary<string, object>();
         parmas["useGold"] =  useGold;
-        FB.LogAppEvent("UseGoldNum", (float)useGold, parmas);
+        FB.LogAppEvent("UseGoldNum", useGold, parmas);
         LogError ("LogUseGoldEvent=================>useGold:" + useGold);
     }
     public static void LogGainGoldNumEvent(int gainGold)
     {
         var parmas = new Dictionary<string, object>();
         parmas["gainGold"] =  gainGold;
-        FB.LogAppEvent("GainGoldNum", (float)gainGold, parmas);
+        FB.LogAppEvent("GainGoldNum", gainGold, parmas);
         LogError ("LogGainGoldNumEvent=================>gainGold:" + gainGold);
     }
     public static void LogGameStartClickFromHomeEvent()
@@ -75,7 +75,7 @@ public class Analysis : MonoBehaviour
     {
         var parmas = new Dictionary<string, object>();
         parmas["waitTime"] =  waitTime;
-        FB.LogAppEvent("HomeSurpriseCloseClick", (float)waitTime, parmas);
+        FB.LogAppEvent("HomeSurpriseCloseClick", waitTime, parmas);
         LogError ("HomeSurpriseCloseClick=================>waitTime:" + waitTime);
     }
     public static void LogInSelectViewEvent()
@@ -193,7 +193,7 @@ public class Analysis : MonoBehaviour
             eventName = "GameOverWithRevive";
 		var parmas = new Dictionary<string, object>();
 		parmas["score"] =  score;
-        FB.LogAppEvent(eventName, (float)score, parmas);
+        FB.LogAppEvent(eventName, score, parmas);
 		LogError ("Log" + eventName + "Event=================>score:" + score);
     }
     public static void LogGameOverDlgShowEvent()

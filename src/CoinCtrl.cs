@@ -15,7 +15,7 @@ public class CoinCtrl : MonoBehaviour {
     {
         if (IsCollisionEnterFoot(collision))
         {
-            Vector2 tran = (Vector2)(collision.transform.position - transform.position);
+            Vector2 tran = collision.transform.position - transform.position;
             Vector2 force = new Vector2(-tran.normalized.x, -tran.normalized.y) * 10;
             mRigidbody2D.AddForce(force, ForceMode2D.Force);
         }

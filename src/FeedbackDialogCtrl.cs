@@ -52,13 +52,13 @@ public class FeedbackDialogCtrl : MonoBehaviour
 				intent.Call<AndroidJavaObject> ("setType", "plain/text");
 
 				AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject> ("currentActivity");
+				AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 				// 调用系统发送
 				jo.Call ("startActivity", intent);
 			}
 		} else {
 			if (Application.platform.Equals (RuntimePlatform.Android)) {
-				AndroidJavaObject mUnityActivity = (AndroidJavaObject)new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
+				AndroidJavaObject mUnityActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
 				AndroidJavaClass GoogleMarketUtils = new AndroidJavaClass ("com.melvelin.utils.GoogleMarketUtils");
 				GoogleMarketUtils.CallStatic("gotoGoogleMarket", mUnityActivity, true);
 			}

@@ -46,7 +46,7 @@ public class PrefabManager : MonoBehaviour
     /// </summary>
     public static GameObject New(string path)
     {
-        return Instantiate(Load(path)) as GameObject;
+        return Instantiate(Load(path));
     }
 
     /// <summary>

@@ -116,7 +116,7 @@ public class ScoreGuideUtils : MonoBehaviour
 	public static void GetAppInfo ()
 	{
 		if (Application.platform.Equals(RuntimePlatform.Android)) {
-			AndroidJavaObject mUnityActivity = (AndroidJavaObject)new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
+			AndroidJavaObject mUnityActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
 			AndroidJavaClass GoogleMarketUtils = new AndroidJavaClass ("com.melvelin.utils.GoogleMarketUtils");
 			AppName = GoogleMarketUtils.CallStatic<string>("getAppName", mUnityActivity);
 			VersionName = GoogleMarketUtils.CallStatic<string>("getVersionName", mUnityActivity);

@@ -102,7 +102,7 @@ public class SettlementView : View<SettlementView>
 		mAddCoinIndex = 0;
 		// Spreads the count over about 0.5 s after a 0.3 s delay; addNum 50 gives one step every
 		// 0.01 s.
-		float time = 0.5f / (float)addNum;
+		float time = 0.5f / addNum;
 		InvokeRepeating ("InvokeCoinNum", 0.3f, time);
 		SoundUtils.PlayGainCoin ();
 	}

@@ -124,7 +124,7 @@ public class UnlockView : View<UnlockView>
 			selectIndex = (int)list[index];
 		}
 		string prefabPath = "Prefabs/DBChar/" + mPrefabsPathArray[selectIndex];	
-		GameObject prefab = GameObject.Instantiate (PrefabManager.Load (prefabPath)) as GameObject;
+		GameObject prefab = GameObject.Instantiate (PrefabManager.Load (prefabPath));
 		// worldPositionStays false keeps the local scale of 180, and the collider and physics are
 		// turned off so the animal stays still as a display.
 		prefab.transform.localScale = new Vector3 (180, 180, 0);
