@@ -112,8 +112,7 @@ public class FrogSkillCtrl : MonoBehaviour
         
         Vector3[] paths = { pos1, pos2, pos3, pos4, pos5, pos6, pos7 };
 
-        float time = SkillTime1;
-        mDBObj.transform.DOPath(paths, time).OnComplete(() => 
+        mDBObj.transform.DOPath(paths, SkillTime1).OnComplete(() => 
         {
             DescentEnd();
         });
@@ -173,8 +172,7 @@ public class FrogSkillCtrl : MonoBehaviour
 
         Vector3[] paths = { pos1, pos2, pos3, pos4, pos5, pos6, pos7 };
 
-        float time = SkillTime1;
-        mDBObj.transform.DOPath(paths, time).OnComplete(() =>
+        mDBObj.transform.DOPath(paths, SkillTime1).OnComplete(() =>
         {
             EndAnimation();
         });

@@ -1106,7 +1106,6 @@ public class GameView : View<GameView>
     /// </summary>
     void setInterval()
     {
-        float t = Time.time;
         repeatCount++;
         count--;
         text.text = count.ToString();
@@ -1335,14 +1334,13 @@ public class GameView : View<GameView>
     {
         while (move)
         {
-            Vector2 targetPos = targetPosition;
             // The Vector2 target converts to a Vector3 with z 0 for LookAt and the distance
             // checks.
-            frogPrefabObj.transform.LookAt(targetPos);
+            frogPrefabObj.transform.LookAt(targetPosition);
             // The ratio of remaining to starting distance, capped at 1, times 45 degrees. With a
             // 400 gap: at 400 remaining the angle is 45, which the clamp limits to 42; at 200
             // remaining it is 22.5; near arrival it falls toward 0.
-            float angle = Mathf.Min(1, Vector3.Distance(frogPrefabObj.transform.position, targetPos) / distanceToTarget) * 45;
+            float angle = Mathf.Min(1, Vector3.Distance(frogPrefabObj.transform.position, targetPosition) / distanceToTarget) * 45;
             frogPrefabObj.transform.rotation = frogPrefabObj.transform.rotation * Quaternion.Euler(Mathf.Clamp(-angle, -42, 42), 0, 0);
 
             float currentDist = Vector3.Distance(frogPrefabObj.transform.position, targetPosition);

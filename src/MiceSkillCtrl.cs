@@ -55,9 +55,7 @@ public class MiceSkillCtrl : MonoBehaviour
         OnSkillStartFinishEvent = SkillStartFinish;
         OnSkillEndFinishEvent = SkillEndFinish;
 
-        string model = "Prefabs/DBChar/mice";
-        GameObject HoleObj = Instantiate<GameObject>(PrefabManager.Load(model));
-        mDBHoleObj = HoleObj;
+        mDBHoleObj = Instantiate<GameObject>(PrefabManager.Load("Prefabs/DBChar/mice"));
         mDBHoleObj.GetComponent<BoxCollider2D>().enabled = false;
         mDBHoleObj.GetComponent<Rigidbody2D>().simulated = false;
         mDBHoleAnim = mDBHoleObj.GetComponent<UnityArmatureComponent>();
@@ -86,7 +84,6 @@ public class MiceSkillCtrl : MonoBehaviour
 
     private Vector3 CalculationHolePos()
     {
-        Vector3 pos;
         float x = mDBObj.transform.localPosition.x;
         float y = mDBObj.transform.localPosition.y;
         if (!mDBAnim.armature.flipX)
@@ -107,8 +104,7 @@ public class MiceSkillCtrl : MonoBehaviour
                 x = -CanvasWidthHalf + diff;
             }
         }
-        pos = new Vector3(x, y, 0);
-        return pos;
+        return new Vector3(x, y, 0);
     }
 
     private void InHoleEnd()

@@ -19,7 +19,6 @@ public class RolesCollision : MonoBehaviour {
 		
 	private void OnCollisionEnter2D(Collision2D collision){
 		collisionCount++;
-		string colliderObjName = collision.collider.name;
 		//检测与脚部掉落碰撞次数(如果虫子的脚已经碰到了底部，那么表示死亡)
 		if ( collision.collider.tag == "foot_2Bottom" || collision.collider.tag == "foot_21Bottom" ) {
 			PlayerPrefs.SetInt ("onlyFootCollisionCount", 1);
@@ -43,8 +42,7 @@ public class RolesCollision : MonoBehaviour {
 		if (collider.gameObject.name.Contains("holeTop") && GameView.isCollsion) {
 			Debug.LogError ("虫子叼着金币与洞口发生了碰撞-------");
 			roleCoinsHoleCollsionCount++;
-			string roleCoinsHoleCollsionCountStr = roleCoinsHoleCollsionCount.ToString ();
-			Debug.LogError ("叼着金币与洞口发生了碰撞次数:" + roleCoinsHoleCollsionCountStr);
+			Debug.LogError ("叼着金币与洞口发生了碰撞次数:" + roleCoinsHoleCollsionCount);
              //获取角色的Armature组件
 			roleArmature = gameObject.GetComponent<UnityArmatureComponent>();
 			roleArmature.animation.Play("stand", -1);
