@@ -121,7 +121,7 @@ public class NewSelectSrcollCtrl : MonoBehaviour, IBeginDragHandler, IDragHandle
             if (i > lockCharArray.Count - 1) mCharObjList[i].GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("not", -1);
         }
 
-        if (lockCharArray.Count >= 9)
+        if (lockCharArray.Count >= GameData.CharacterMaxNum)
         {
             mLockHorizontalPos = 10;
             mLockBtnObj.SetActive(false);

@@ -255,7 +255,7 @@ public class SelectView : View<SelectView>
     public void RemainTime()
     {
         long cnt = DateTime.Now.Ticks - long.Parse(GameData.LastDate);
-        int remainIndex = (int)(cnt / 10000000 / 60);
+        int remainIndex = (int)(cnt / TimeSpan.TicksPerSecond / 60);
         int remainInt = GameData.RemainHour * 60 + GameData.RemainMinute - remainIndex;
         if (remainInt <= 0)
         {

@@ -158,7 +158,7 @@ public class SettlementView : View<SettlementView>
 	void CanShowUnlockBtn() {
 		bool enable = false;
 		// The unlock button stays visible only while at least one of themes 0–8 is still locked.
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameData.CharacterMaxNum; i++) {
 			bool value = GameData.IsThemeUnLock(i);
 			if (!value) {
 				enable = true;

@@ -46,7 +46,7 @@ public class UnlockView : View<UnlockView>
 
 	void InitCoinNum() {
 		int unlockNum = 0;
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameData.CharacterMaxNum; i++) {
 			bool value = GameData.IsThemeUnLock(i);
 			if (value) {
 				unlockNum++;
@@ -105,7 +105,7 @@ public class UnlockView : View<UnlockView>
 		mUnlockBtnObj.SetActive (false);
 		ArrayList list = new ArrayList();
 		int unlockNum = 0;
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameData.CharacterMaxNum; i++) {
 			bool value = GameData.IsThemeUnLock(i);
 			if (!value) {
 				list.Add(i);
