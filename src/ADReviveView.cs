@@ -175,19 +175,19 @@ public class ADReviveView : View<ADReviveView>
             {
                 GameData.HasReviveAD = false;
                 GameData.ContinuityDieTime = 0;
-                int temp = 20;
+                int extraCoins = 20;
                 if (GameData.TempScore <= 20)
                 {
-                    temp = GameData.TempScore;
+                    extraCoins = GameData.TempScore;
                 }
-                GameData.TempCoin += temp;
+                GameData.TempCoin += extraCoins;
                 if (DelegateCenter.onExtraCoins != null)
                 {
                     DelegateCenter.onExtraCoins();
                 }
                 MainCanvas.Main.ReturnLastView();
                 MainCanvas.Main.OpenPopupView(View<SettlementView>.Info);
-                View<SettlementView>.Current.StartExtraCoinsAnim(temp);
+                View<SettlementView>.Current.StartExtraCoinsAnim(extraCoins);
                 Analysis.LogDoubleGoldSuccessEvent();
             }
             else

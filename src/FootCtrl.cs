@@ -183,12 +183,12 @@ public class FootCtrl : MonoBehaviour {
         int randomIndex = Random.Range(0, mFootSkinArray.Length);
         mFootAnimArray[footIndex].animation.Play(mFootSkinArray[randomIndex], 1);
         mFootObjArray[footIndex].SetActive(true);
-        FootEventCtrl foo = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        FootEventCtrl fo = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        foo.SetFootSkinIndex(randomIndex);
-        fo.SetFootSkinIndex(randomIndex);
-        foo.SetIgnoreCollision(mCoinCC2D);
-        fo.SetIgnoreCollision(mCoinCC2D);
+        FootEventCtrl foot2EventCtrl = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        FootEventCtrl foot21EventCtrl = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        foot2EventCtrl.SetFootSkinIndex(randomIndex);
+        foot21EventCtrl.SetFootSkinIndex(randomIndex);
+        foot2EventCtrl.SetIgnoreCollision(mCoinCC2D);
+        foot21EventCtrl.SetIgnoreCollision(mCoinCC2D);
     }
 
     public void StepForGuideThree()
@@ -199,12 +199,12 @@ public class FootCtrl : MonoBehaviour {
         mFootObjArray[footIndex].transform.localPosition = new Vector3(randomX, 0, 0);
         mFootAnimArray[footIndex].animation.Play(mFootSkinArray[randomIndex], 1);
         mFootObjArray[footIndex].SetActive(true);
-        FootEventCtrl foo = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        FootEventCtrl fo = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        foo.SetFootSkinIndex(randomIndex);
-        fo.SetFootSkinIndex(randomIndex);
-        foo.SetIgnoreCollision(mCoinCC2D);
-        fo.SetIgnoreCollision(mCoinCC2D);
+        FootEventCtrl foot2EventCtrl = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        FootEventCtrl foot21EventCtrl = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        foot2EventCtrl.SetFootSkinIndex(randomIndex);
+        foot21EventCtrl.SetFootSkinIndex(randomIndex);
+        foot2EventCtrl.SetIgnoreCollision(mCoinCC2D);
+        foot21EventCtrl.SetIgnoreCollision(mCoinCC2D);
     }
 
     public void StopGuideThreeStep()
@@ -228,12 +228,12 @@ public class FootCtrl : MonoBehaviour {
         mFootAnimArray[footIndex].animation.Play(mFootSkinArray[randomIndex], 1);
         mFootAnimArray[footIndex].animation.timeScale = 0.8f;
         mFootObjArray[footIndex].SetActive(true);
-        FootEventCtrl foo = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        FootEventCtrl fo = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
-        foo.SetFootSkinIndex(randomIndex);
-        fo.SetFootSkinIndex(randomIndex);
-        foo.SetIgnoreCollision(mCoinCC2D);
-        fo.SetIgnoreCollision(mCoinCC2D);
+        FootEventCtrl foot2EventCtrl = mFootObjArray[footIndex].transform.Find("foot_2/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        FootEventCtrl foot21EventCtrl = mFootObjArray[footIndex].transform.Find("foot_21/foot_BottomTri").transform.GetComponent<FootEventCtrl>();
+        foot2EventCtrl.SetFootSkinIndex(randomIndex);
+        foot21EventCtrl.SetFootSkinIndex(randomIndex);
+        foot2EventCtrl.SetIgnoreCollision(mCoinCC2D);
+        foot21EventCtrl.SetIgnoreCollision(mCoinCC2D);
         mFootAnimArray[0].animation.GotoAndStopByProgress(mFootSkinArray[5], 0.25f);
         mFootAnimArray[1].animation.GotoAndStopByProgress(mFootSkinArray[4], 0.22f);
     }

@@ -162,10 +162,10 @@ public class GameView : View<GameView>
         print("脚类型数组的内容为:" + numListToString(numArray) + "---------------->");
 
         //随机取出任意类型的索引
-        int ii = UnityEngine.Random.Range(1, numArray.Length + 1);
-        // Random.Range with integer arguments excludes its maximum, so with eight slots ii is 1 to
-        // 8 and the first foot plays one of foot1_motion to foot8_motion.
-        randomIndexString = ii.ToString();
+        int footIndex = UnityEngine.Random.Range(1, numArray.Length + 1);
+        // Random.Range with integer arguments excludes its maximum, so with eight slots footIndex is
+        // 1 to 8 and the first foot plays one of foot1_motion to foot8_motion.
+        randomIndexString = footIndex.ToString();
         print("当前脚的索引为:" + randomIndexString + "----------------->");
 
 
@@ -993,10 +993,10 @@ public class GameView : View<GameView>
 
 
         //重复获取脚的样式类型
-        int iiii = UnityEngine.Random.Range(1, numArray.Length + 1);
+        int nextFootIndex = UnityEngine.Random.Range(1, numArray.Length + 1);
         // Draws a fresh index from 1 to 8 every frame; only the value present when
         // delayLoadFootObt wakes is ever used.
-        randomIndexString1 = iiii.ToString();
+        randomIndexString1 = nextFootIndex.ToString();
 
 
 

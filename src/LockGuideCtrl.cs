@@ -62,14 +62,14 @@ public class LockGuideCtrl : MonoBehaviour {
 
         int nums = int.Parse(CoinsStr);
 
-        float ni = 1f / nums;
+        float delayStep = 1f / nums;
 
-        float currentni = 0f;
+        float delay = 0f;
 
 
         for (int i = 0; i < nums; i ++) {
-            StartCoroutine(dropDown(currentni));
-            currentni += ni;
+            StartCoroutine(dropDown(delay));
+            delay += delayStep;
         }
 
         meGuideFour.transform.Find("LightImage").transform.DORotate(new Vector3(0, 0, -180), 5, RotateMode.Fast).SetEase(Ease.Linear).SetLoops(-1);
@@ -78,9 +78,9 @@ public class LockGuideCtrl : MonoBehaviour {
         StartCoroutine(waitForStepFive());
     }
 
-    IEnumerator dropDown(float numStr)
+    IEnumerator dropDown(float delay)
     {
-        yield return new WaitForSeconds(numStr);
+        yield return new WaitForSeconds(delay);
 
         GameObject CoinsObj = meGuideFour.transform.Find("CoinsText").gameObject;
         string CoinsStr = CoinsObj.GetComponent<Text>().text;

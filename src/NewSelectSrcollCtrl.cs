@@ -92,43 +92,43 @@ public class NewSelectSrcollCtrl : MonoBehaviour, IBeginDragHandler, IDragHandle
         mSelectObjArray[7] = mItemObj8;
         mSelectObjArray[8] = mItemObj9;
 
+        List<GameObject> unlockCharArray = new List<GameObject>();
         List<GameObject> lockCharArray = new List<GameObject>();
-        List<GameObject> noLockCharArray = new List<GameObject>();
 
 
         for (int i = 0; i < mSelectObjArray.Length; i++)
         {
             GameObject obj = Instantiate(PrefabManager.Load(GameConst.SrcollItemPathArray[i]));
-            bool isLock = GameData.IsThemeUnLock(i);
-            if (isLock)
+            bool isUnlock = GameData.IsThemeUnLock(i);
+            if (isUnlock)
             {
-                lockCharArray.Add(obj);
+                unlockCharArray.Add(obj);
             }
             else
             {
-                noLockCharArray.Add(obj);
+                lockCharArray.Add(obj);
             }
         }
 
         mCharObjList.Clear();
+        mCharObjList.AddRange(unlockCharArray);
         mCharObjList.AddRange(lockCharArray);
-        mCharObjList.AddRange(noLockCharArray);
 
         for (int i = 0; i < mCharObjList.Count; i++)
         {
             mCharObjList[i].transform.SetParent(mSelectObjArray[i].transform, false);
             mSelectObjArray[i].GetComponent<SrcollItemData>().CharTheme = mCharObjList[i].GetComponent<CharObjData>().CharTheme;
-            if (i > lockCharArray.Count - 1) mCharObjList[i].GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("not", -1);
+            if (i > unlockCharArray.Count - 1) mCharObjList[i].GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("not", -1);
         }
 
-        if (lockCharArray.Count >= GameData.CharacterMaxNum)
+        if (unlockCharArray.Count >= GameData.CharacterMaxNum)
         {
             mLockHorizontalPos = 10;
             mLockBtnObj.SetActive(false);
         }
         else
         {
-            mLockHorizontalPos = mPageArray[lockCharArray.Count - 1] + 0.05f;
+            mLockHorizontalPos = mPageArray[unlockCharArray.Count - 1] + 0.05f;
         }
     }
 
@@ -255,9 +255,9 @@ public class NewSelectSrcollCtrl : MonoBehaviour, IBeginDragHandler, IDragHandle
     public void ItemSelect(int itemNum)
     {
         int theme = mSelectObjArray[itemNum].GetComponent<SrcollItemData>().CharTheme;
-        bool isLock = GameData.IsThemeUnLock(theme);
+        bool isUnlock = GameData.IsThemeUnLock(theme);
 
-        if (isLock)
+        if (isUnlock)
         {
             UpdateSelectForTheme(theme);
             mTargatHorizontalPos = mPageArray[FindHorizontalPos(theme)];
@@ -354,8 +354,8 @@ public class NewSelectSrcollCtrl : MonoBehaviour, IBeginDragHandler, IDragHandle
     /// <returns></returns>
     private float GetItemRatio(int index, float posX)
     {
-        float seccpartPOS = posX - mPageArray[index];
-        float ratio = seccpartPOS / (mPageArray[index + 1] - mPageArray[index]);
+        float offsetPos = posX - mPageArray[index];
+        float ratio = offsetPos / (mPageArray[index + 1] - mPageArray[index]);
         return ratio;
     }
 

@@ -254,17 +254,17 @@ public class SelectView : View<SelectView>
     #region 剩余时间控制
     public void RemainTime()
     {
-        long cnt = DateTime.Now.Ticks - long.Parse(GameData.LastDate);
-        int remainIndex = (int)(cnt / TimeSpan.TicksPerSecond / 60);
-        int remainInt = GameData.RemainHour * 60 + GameData.RemainMinute - remainIndex;
-        if (remainInt <= 0)
+        long passedTicks = DateTime.Now.Ticks - long.Parse(GameData.LastDate);
+        int passedMinutes = (int)(passedTicks / TimeSpan.TicksPerSecond / 60);
+        int remainMinutes = GameData.RemainHour * 60 + GameData.RemainMinute - passedMinutes;
+        if (remainMinutes <= 0)
         {
             GameData.VideoAvailable = 1;
         }
         else
         {
-            GameData.RemainHour = remainInt / 60;
-            GameData.RemainMinute = remainInt % 60;
+            GameData.RemainHour = remainMinutes / 60;
+            GameData.RemainMinute = remainMinutes % 60;
             SetTime();
         }
     }

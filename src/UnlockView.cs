@@ -104,12 +104,12 @@ public class UnlockView : View<UnlockView>
 		// Hiding the button first stops a second tap from unlocking again.
 		mUnlockBtnObj.SetActive (false);
 		ArrayList list = new ArrayList();
-		int unlockNum = 0;
+		int lockNum = 0;
 		for (int i = 0; i < GameData.CharacterMaxNum; i++) {
 			bool value = GameData.IsThemeUnLock(i);
 			if (!value) {
 				list.Add(i);
-				unlockNum++;
+				lockNum++;
 			}
 		}
 
@@ -140,15 +140,15 @@ public class UnlockView : View<UnlockView>
 		mLightObj.transform.DORotate (new Vector3 (0.0f, 0.0f, -180.0f), 5.0f).SetEase (Ease.Linear).SetLoops (-1);
 		int useCoins = 0;
 		// Price from CharacterMaxNum minus the locked count. With CharacterMaxNum 9 and 6 locked,
-		// value2 is 3 and 300 is charged; outside both ranges nothing is charged and useCoins
+		// unlockNum is 3 and 300 is charged; outside both ranges nothing is charged and useCoins
 		// stays 0.
-		int value2 = GameData.CharacterMaxNum - unlockNum;
-		if (value2 >= 1 && value2 <= 4) {
+		int unlockNum = GameData.CharacterMaxNum - lockNum;
+		if (unlockNum >= 1 && unlockNum <= 4) {
 			useCoins = 300;
 			GameData.ChangeCoin (-300);
 			mMyCoinText.text = string.Empty + GameData.Coin;
 			GameData.UseCoin += 300;
-		} else if (value2 >= 5) {
+		} else if (unlockNum >= 5) {
 			useCoins = 500;
 			GameData.ChangeCoin (-500);
 			mMyCoinText.text = string.Empty + GameData.Coin;
