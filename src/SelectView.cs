@@ -255,7 +255,7 @@ public class SelectView : View<SelectView>
     public void RemainTime()
     {
         long passedTicks = DateTime.Now.Ticks - long.Parse(GameData.LastDate);
-        int passedMinutes = (int)(passedTicks / TimeSpan.TicksPerSecond / 60);
+        int passedMinutes = (int)(passedTicks / TimeSpan.TicksPerMinute);
         int remainMinutes = GameData.RemainHour * 60 + GameData.RemainMinute - passedMinutes;
         if (remainMinutes <= 0)
         {
